@@ -1303,7 +1303,7 @@ namespace Caprow
                         {
                             // The COM application object is released explicitly. Otherwise the
                             // iTunes process can stay referenced until finalization.
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(itApp);
+                            if (System.Runtime.InteropServices.Marshal.IsComObject(itApp)) System.Runtime.InteropServices.Marshal.ReleaseComObject(itApp);
                             itApp = null;
                         }
                     }

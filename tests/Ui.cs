@@ -180,6 +180,10 @@ namespace Tests
 
 		public void Dispose()
 		{
+			if (!MainForm.IsCompleted())
+			{
+				Ui.Call(Form, "Complete");
+			}
 			if (CaptureFrame != null && !CaptureFrame.IsDisposed)
 			{
 				CaptureFrame.Close();

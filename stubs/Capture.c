@@ -39,6 +39,7 @@ static void to_utf8(const uint16_t *text, char *out, size_t size)
 	out[n] = 0;
 }
 
+/* Nothing to prepare: each Execute starts an ffmpeg of its own. */
 void Initialize(void)
 {
 }

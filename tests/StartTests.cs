@@ -37,7 +37,7 @@ namespace Tests
 
 		/// <summary>
 		/// Starts Caprow.exe melretra from the folder, waits for its first window, the main window
-		/// or the message box, and presses Enter, which the message box's OK takes. Gives the exit
+		/// or the message box, and presses Enter on it, which the message box's OK takes. Gives the exit
 		/// code, or null while it is still up. (xdotool matches no Japanese titles.)
 		/// </summary>
 		static int? StartAndPressEnter(string folder)
@@ -46,9 +46,10 @@ namespace Tests
 			var caprow = Ui.Start("mono", "Caprow.exe melretra", folder, Ui.TempFolder());
 			try
 			{
-				Assert.True(Ui.WaitFor(() => VisibleWindows().Except(before).Any()));
+				string window = null;
+				Assert.True(Ui.WaitFor(() => (window = VisibleWindows().Except(before).FirstOrDefault()) != null));
 				Thread.Sleep(1000);
-				Assert.Equal(0, Ui.Exit(Ui.Start("xdotool", "key Return")));
+				Assert.Equal(0, Ui.Exit(Ui.Start("xdotool", "windowfocus " + window + " key Return")));
 				return caprow.WaitForExit(5000) ? caprow.ExitCode : (int?)null;
 			}
 			finally

@@ -49,7 +49,7 @@ namespace Tests
 			string converted = ConvertedFile(Ui.ProgramFolder, "mp4");
 			Assert.Contains("codec_name=mpeg4|width=320|height=240", Streams(converted));
 			Assert.Contains("codec_name=aac|sample_rate=44100", Streams(converted));
-			Assert.True(File.Exists(Path.Combine(iTunesLib.iTunesAppClass.LibraryFolder, Path.GetFileName(converted))));
+			Assert.True(File.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), "iTunes Library", Path.GetFileName(converted))));
 		}
 
 		[Fact]

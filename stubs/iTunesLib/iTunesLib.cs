@@ -24,7 +24,7 @@ namespace iTunesLib
 
 	public class iTunesAppClass : iTunesApp
 	{
-		public static readonly string LibraryFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), "iTunes Library");
+		static readonly string LibraryFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), "iTunes Library");
 
 		public IITLibraryPlaylist LibraryPlaylist
 		{

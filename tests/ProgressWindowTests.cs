@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Caprow;
@@ -42,6 +45,49 @@ namespace Tests
 			{
 				Assert.False(window.Visible);
 			}
+		}
+
+		[Fact]
+		public void ClosesOnceTheResultMessageIsClosed()
+		{
+			// The result message is open on the main window, shown from another thread as
+			// ShowMessage does, when the conversion ends and End reaches the window.
+			GC.KeepAlive(_form.Handle);
+			ProgressWindow window = new ProgressWindow();
+			Ui.Set(_form, "_stopProgress", false);
+			ThreadPool.QueueUserWorkItem(state => Ui.Call(_form, "Progress", state), window);
+			ThreadPool.QueueUserWorkItem(_ => Ui.Call(_form, "ShowMessage", "キャプチャが正常に完了しました。"));
+			Form message = null;
+			Stopwatch sinceStop = null, sinceClosed = null;
+			bool hung = false;
+			using (System.Windows.Forms.Timer steps = new System.Windows.Forms.Timer { Interval = 100 })
+			{
+				steps.Tick += delegate
+				{
+					message = message ?? Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (message != null && sinceStop == null)
+					{
+						Ui.Set(_form, "_stopProgress", true);
+						sinceStop = Stopwatch.StartNew();
+					}
+					else if (sinceClosed == null && sinceStop != null && sinceStop.ElapsedMilliseconds > 1000)
+					{
+						message.Close();
+						sinceClosed = Stopwatch.StartNew();
+					}
+					else if (sinceClosed != null && sinceClosed.ElapsedMilliseconds > 5000)
+					{
+						// Still open: the test ends the dialog itself, so that it fails and goes on.
+						hung = true;
+						window.Close();
+					}
+				};
+				steps.Start();
+				window.ShowDialog();
+			}
+			Assert.False(hung, "the progress window stayed open after the message");
+			Assert.False(window.Visible);
+			window.Dispose();
 		}
 	}
 }

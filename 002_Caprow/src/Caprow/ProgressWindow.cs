@@ -13,7 +13,7 @@ namespace Caprow
 
 		/// <summary>
 		/// Set once the window is loaded; until then the worker's calls wait, because they can
-		/// only be marshalled to a window that has its handle, and End must close a shown dialog.
+		/// only be marshalled to a window that has its handle, and End must end a shown dialog.
 		/// </summary>
 		private readonly ManualResetEvent _loaded = new ManualResetEvent(false);
 
@@ -44,7 +44,7 @@ namespace Caprow
 
 		public void End()
 		{
-			RunOnWindowThread(Close);
+			RunOnWindowThread(delegate { DialogResult = DialogResult.OK; });
 		}
 
 		private void RunOnWindowThread(MethodInvoker action)

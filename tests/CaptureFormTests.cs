@@ -43,26 +43,34 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheFinderFitsTheFrameToTheWindowUnderTheCursor()
+		public void TheFinderFitsTheFrameToTheWindowItIsReleasedOn()
 		{
 			Ui.Call(Form, "ShowCaptureForm", null, null);
 			CaptureForm frame = CaptureFrame;
+			frame.Location = new Point(100, 100);
 			using (Form window = new Form())
 			{
 				window.FormBorderStyle = FormBorderStyle.None;
 				window.StartPosition = FormStartPosition.Manual;
-				window.Bounds = new Rectangle(800, 500, 203, 171);
+				window.Bounds = new Rectangle(frame.Right + 20, frame.Top + 20, 203, 171);
 				window.Show();
 				Ui.Pump(500);
 
-				Ui.Call(frame, "CaptureMouse", true);
-				Cursor.Position = new Point(900, 580);
-				Ui.Call(frame, "HandleMouseMovements");
-				Assert.Equal(window.Bounds, frame.Bounds);
-
-				Ui.Call(frame, "CaptureMouse", false);
-				Assert.Equal(new Size(204, 172), frame.Size);
+				// Pressed on the finder, moved into the window and released near its top-left
+				// corner, where the snapped frame's band then lies.
+				PictureBox finder = Ui.Get<PictureBox>(frame, "pbDragClient");
+				Point press = finder.PointToScreen(new Point(finder.Width / 2, finder.Height / 2));
+				Mouse("mousemove {0} {1} mousedown 1", press.X, press.Y);
+				Mouse("mousemove {0} {1}", window.Left + 20, window.Top + 20);
+				Mouse("mouseup 1");
+				Assert.Equal(new Rectangle(window.Location, new Size(204, 172)), frame.Bounds);
 			}
+		}
+
+		static void Mouse(string actions, params object[] args)
+		{
+			Assert.Equal(0, Ui.Exit(Ui.Start("xdotool", string.Format(actions, args))));
+			Ui.Pump(500);
 		}
 	}
 }

@@ -56,10 +56,20 @@ namespace Tests
 				window.Show();
 				Ui.Pump(500);
 
-				// Pressed on the finder, moved into the window and released near its top-left
-				// corner, where the snapped frame's band then lies.
+				// Released where it was pressed, or over the frame itself, it leaves the frame as it is.
 				PictureBox finder = Ui.Get<PictureBox>(frame, "pbDragClient");
 				Point press = finder.PointToScreen(new Point(finder.Width / 2, finder.Height / 2));
+				Rectangle bounds = frame.Bounds;
+				Mouse("mousemove {0} {1} mousedown 1", press.X, press.Y);
+				Mouse("mouseup 1");
+				Assert.Equal(bounds, frame.Bounds);
+				Mouse("mousedown 1");
+				Mouse("mousemove {0} {1}", frame.Left + frame.Width / 2, frame.Top + frame.Height / 2);
+				Mouse("mouseup 1");
+				Assert.Equal(bounds, frame.Bounds);
+
+				// Pressed on the finder, moved into the window and released near its top-left
+				// corner, where the snapped frame's band then lies.
 				Mouse("mousemove {0} {1} mousedown 1", press.X, press.Y);
 				Mouse("mousemove {0} {1}", window.Left + 20, window.Top + 20);
 				Mouse("mouseup 1");

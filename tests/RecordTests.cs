@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Caprow;
 using Xunit;
@@ -50,6 +51,40 @@ namespace Tests
 			Assert.Contains("codec_name=mpeg4|width=320|height=240", Streams(converted));
 			Assert.Contains("codec_name=aac|sample_rate=44100", Streams(converted));
 			Assert.True(File.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic), "iTunes Library", Path.GetFileName(converted))));
+		}
+
+		[Fact]
+		public void EndsTheProgressWhenTheConversionEndsBeforeItStarts()
+		{
+			// The window thread is held where ⑤ disables the form for the conversion, until
+			// ffmpeg has ended and its Exited handler has set the stop flag.
+			Form.EnabledChanged += delegate
+			{
+				if (!Form.Enabled)
+				{
+					System.Threading.SpinWait.SpinUntil(() => Ui.Get<bool>(Form, "_stopProgress"), 30000);
+				}
+			};
+			bool hung = false;
+			System.Diagnostics.Stopwatch sinceMessage = null;
+			using (Timer watch = new Timer { Interval = 100 })
+			{
+				watch.Tick += delegate
+				{
+					sinceMessage = sinceMessage ?? (Messages.Count > 0 ? System.Diagnostics.Stopwatch.StartNew() : null);
+					if (sinceMessage != null && sinceMessage.ElapsedMilliseconds > 5000 && Application.OpenForms.OfType<ProgressWindow>().Any())
+					{
+						// Still open: the test stops the progress itself, so that it fails and goes on.
+						hung = true;
+						Ui.Set(Form, "_stopProgress", true);
+					}
+				};
+				watch.Start();
+				Record("mp3", "chkRegistiTunes");
+			}
+			Assert.False(hung, "the progress window stayed open after the conversion ended");
+			Assert.True(Ui.WaitFor(() => Messages.Count > 0, 60000));
+			Assert.Equal(new[] { Success }, Messages);
 		}
 
 		[Fact]

@@ -59,10 +59,10 @@ namespace Caprow
 				case 0x84:	// WM_NCHITTEST
 						if(MainForm.IsCompleted())
 						{
-							// The low and high words of LParam hold the screen X and Y; the shift
-							// is arithmetic, so a negative Y on a monitor above the primary stays
-							// negative.
-							Point c = PointToClient(new Point(m.LParam.ToInt32() & 0xffff, m.LParam.ToInt32() >> 16));
+							// The low and high words of LParam hold the screen X and Y; the low word
+							// is read as a signed short and the shift is arithmetic, so a negative X
+							// or Y on a monitor left of or above the primary stays negative.
+							Point c = PointToClient(new Point((short)(m.LParam.ToInt32() & 0xffff), m.LParam.ToInt32() >> 16));
 							Rectangle rc = this.ClientRectangle;
 							if(c.X > rc.Right){ break; }
 							if(c.X < rc.Left){ break; }
@@ -152,7 +152,7 @@ namespace Caprow
 				IntPtr hWindow = Win32.WindowFromPoint(Cursor.Position);
 				// Windows belonging to this form are skipped, so the frame never snaps onto itself
 				// while following the cursor.
-				if((hWindow != IntPtr.Zero) && (hWindow != this.Handle) && (hWindow != pbDragClient.Handle) && (hWindow != pbClose.Handle))
+				if((hWindow != IntPtr.Zero) && (hWindow != this.Handle) && (hWindow != pbDragClient.Handle) && (hWindow != pbClose.Handle) && (hWindow != panel1.Handle))
 				{
 					_hPreviousWindow = hWindow;
 					Win32.Rect rc = new Win32.Rect();
@@ -180,14 +180,13 @@ namespace Caprow
 				pbDragClient.Image = _finderNormal;
 				if(_hPreviousWindow != IntPtr.Zero)
 				{
+					// On release, the window last snapped to is measured again and the frame is
+					// resized to fit it; without one (no move, or only over this form) it stays.
+					Win32.Rect rc = new Win32.Rect();
+					Win32.GetWindowRect(_hPreviousWindow, ref rc);
+					Size = GetAppropriateCaptureSize(rc.Width, rc.Height);
 					_hPreviousWindow = IntPtr.Zero;
 				}
-				// On release, the window under the cursor is measured again and the frame is
-				// resized to fit it, not kept at the last snapped size.
-				IntPtr hWindow = Win32.WindowFromPoint(Cursor.Position);
-				Win32.Rect rc = new Win32.Rect();
-				Win32.GetWindowRect(hWindow, ref rc);
-				Size = GetAppropriateCaptureSize(rc.Width, rc.Height);
 			}
 			_capturing = captured;
 		}

@@ -16,8 +16,11 @@ namespace Caprow
 			try
 			{
 				using (var strm = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
+				using (var image = Image.FromStream(strm))
 				{
-					return Image.FromStream(strm);
+					// A copy, because an image read from a stream needs that stream as long as it
+					// is used.
+					return new Bitmap(image);
 				}
 			}
 			catch(Exception ex)
@@ -31,10 +34,11 @@ namespace Caprow
 			try
 			{
 				using (var strm = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
+				using (var image = Image.FromStream(strm))
 				{
 					// The copy draws the image into a new bitmap, so it no longer depends on the
-					// stream that is disposed below.
-					return new Bitmap(Image.FromStream(strm));
+					// stream, nor on the image read from it, that are disposed below.
+					return new Bitmap(image);
 				}
 			}
 			catch (Exception ex)

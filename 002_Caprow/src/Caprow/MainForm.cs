@@ -71,7 +71,7 @@ namespace Caprow
         private const int WINDOWS_VISTA = 1;
 
         /// <summary>
-        /// OS：Windows 7
+        /// OS：Windows 7以降（Windows 8以降はバージョン6.2以上）
         /// </summary>
         private const int WINDOWS_7 = 2;
 
@@ -439,9 +439,8 @@ namespace Caprow
                     {
                         case WINDOWS_VISTA:
                         case WINDOWS_7:
-                            // Vista and 7 get the runas verb to request elevation for the
-                            // registration tool. Any other version, including later ones, runs it
-                            // without elevation.
+                            // Vista and later get the runas verb to request elevation for the
+                            // registration tool; older versions run it without elevation.
                             p.StartInfo.Verb = "runas";
                             break;
                     }
@@ -899,6 +898,7 @@ namespace Caprow
                 else
                 {
                     this.ShowMessage("キャプチャを正常に開始できませんでした。" + ex.Message);
+                    this.ChangeEnable(EnableStatus.Normal);
                 }
             }
         }
@@ -988,6 +988,7 @@ namespace Caprow
                     thumbnailProcess.StartInfo.CreateNoWindow = true;
                     thumbnailProcess.Start();
                     thumbnailProcess.WaitForExit();
+                    thumbnailProcess.Dispose();
 
                     // 変換ファイル用ファイルのフルパス
                     this._convertFilePath = string.Format(walkerVideoDirectoryPath + @"\convert_{0}." + format, this._fileSuffix);
@@ -1158,6 +1159,10 @@ namespace Caprow
                 // Exited is raised on a thread-pool thread, so every UI update from that handler
                 // goes through the Invoke-based helpers.
                 convertProcess.Exited += new EventHandler(this.ConvertProcess_Exited);
+
+                // 進捗状況をキャンセルしたかどうか
+                // Reset before the start, so that an ffmpeg that ends at once has its stop kept.
+                this._stopProgress = false;
                 convertProcess.Start();
 
                 // 各コントロールの使用可否制御
@@ -1166,9 +1171,6 @@ namespace Caprow
 
                 ProgressWindow pw = new ProgressWindow();
                 pw.Owner = this;
-
-                // 進捗状況をキャンセルしたかどうか
-                this._stopProgress = false;
 
                 // The progress animation runs on a pool thread while ShowDialog blocks this
                 // handler. It stops only when _stopProgress is set, either by
@@ -1792,6 +1794,7 @@ namespace Caprow
                         os_version = WINDOWS_VISTA;
                         break;
                     case 1:
+                    default:
                         os_version = WINDOWS_7;
                         break;
                 }

@@ -52,17 +52,17 @@ namespace AxReg
             // dialogs.
             string arguments = "/s " + "\"" + sAxFileName + "\"";
 
-            Process temnp = new Process();
-            temnp.StartInfo.FileName = "regsvr32.exe";
-            temnp.StartInfo.Arguments = arguments;
-            temnp.StartInfo.UseShellExecute = false;
-            temnp.StartInfo.CreateNoWindow = true;
-            temnp.StartInfo.RedirectStandardOutput = true;
-            temnp.Start();
+            Process process = new Process();
+            process.StartInfo.FileName = "regsvr32.exe";
+            process.StartInfo.Arguments = arguments;
+            process.StartInfo.UseShellExecute = false;
+            process.StartInfo.CreateNoWindow = true;
+            process.StartInfo.RedirectStandardOutput = true;
+            process.Start();
             // This blocks until regsvr32 exits.
-            temnp.WaitForExit();
-            string result = temnp.ExitCode.ToString();
-            temnp.Close();
+            process.WaitForExit();
+            string result = process.ExitCode.ToString();
+            process.Close();
             return result;
         }
     }

@@ -973,9 +973,9 @@ namespace Caprow
                     thumbnailHeight = (thumbnailHeight % 2 != 0) ? thumbnailHeight - 1 : thumbnailHeight;
 
                     // サムネイル作成
-                    string ffmpgegArgBuff = @"-i ""{0}"" -f image2 -ss 1 -vframes 1 -s {2}x{3} -an ""{1}""";
+                    string ffmpegArgumentFormat = @"-i ""{0}"" -f image2 -ss 1 -vframes 1 -s {2}x{3} -an ""{1}""";
                     string thumbnailArgument = string.Format(
-                        ffmpgegArgBuff,
+                        ffmpegArgumentFormat,
                         this._captureFilePath,
                         this._walkerThumbnailFilePath,
                         thumbnailWidth,
@@ -1099,10 +1099,10 @@ namespace Caprow
                         // The -padleft/-padtop/-padright/-padbottom options belong to older ffmpeg
                         // builds. The bundled ffmpeg.exe must accept them, or conversion produces
                         // no file and the Exited handler reports failure.
-                        string ffmpgegArgBuff = @" -i ""{0}"" -s {2}x{3} -padleft {4} -padtop {5} -padright {6} -padbottom {7} -qmin 10 -threads 0 -f {8} -vcodec {9} -r {10} -b {11}k -acodec {12} -ar {13} -ab {14}k ""{1}""";
+                        string ffmpegArgumentFormat = @" -i ""{0}"" -s {2}x{3} -padleft {4} -padtop {5} -padright {6} -padbottom {7} -qmin 10 -threads 0 -f {8} -vcodec {9} -r {10} -b {11}k -acodec {12} -ar {13} -ab {14}k ""{1}""";
 
                         convertArgument = string.Format(
-                            ffmpgegArgBuff,
+                            ffmpegArgumentFormat,
                             this._captureFilePath,
                             this._convertFilePath,
                             captureWidth,
@@ -1121,10 +1121,10 @@ namespace Caprow
                     }
                     else
                     {
-                        string ffmpgegArgBuff = @" -i ""{0}"" -qmin 10 -threads 0 -f {2} -vcodec {3} -r {4} -b {5}k -acodec {6} -ar {7} -ab {8}k ""{1}""";
+                        string ffmpegArgumentFormat = @" -i ""{0}"" -qmin 10 -threads 0 -f {2} -vcodec {3} -r {4} -b {5}k -acodec {6} -ar {7} -ab {8}k ""{1}""";
 
                         convertArgument = string.Format(
-                            ffmpgegArgBuff,
+                            ffmpegArgumentFormat,
                             this._captureFilePath,
                             this._convertFilePath,
                             format,
@@ -1138,9 +1138,9 @@ namespace Caprow
                 }
                 else
                 {
-                    string ffmpgegArgBuff = @" -i ""{0}"" -f {2} -acodec {3} -ar {4} -ab {5}k ""{1}""";
+                    string ffmpegArgumentFormat = @" -i ""{0}"" -f {2} -acodec {3} -ar {4} -ab {5}k ""{1}""";
                     convertArgument = string.Format(
-                        ffmpgegArgBuff,
+                        ffmpegArgumentFormat,
                         this._captureFilePath,
                         this._convertFilePath,
                         format,
@@ -1380,7 +1380,7 @@ namespace Caprow
                     // ヘッダーの総フレーム数の取得
                     fs.Seek(48, SeekOrigin.Begin);
                     fs.Read(baseByte, 0, 4);
-                    uint baseFrameInterval = BitConverter.ToUInt32(baseByte, 0);
+                    uint headerTotalFrameCount = BitConverter.ToUInt32(baseByte, 0);
 
                     // ヘッダーの総フレーム数を実際のフレーム数に編集
                     fs.Seek(48, SeekOrigin.Begin);
@@ -1389,24 +1389,24 @@ namespace Caprow
                     // 1フレームあたりの時間(u秒)の取得
                     fs.Seek(32, SeekOrigin.Begin);
                     fs.Read(baseByte, 0, 4);
-                    uint baseTotalFrameUTime = BitConverter.ToUInt32(baseByte, 0);
+                    uint baseFrameUTime = BitConverter.ToUInt32(baseByte, 0);
 
                     // 1フレームあたりの時間を補正
-                    decimal afterConvertTotalFrameUTimeDecimal = ((decimal)baseTotalFrameUTime) * (((decimal)baseFrameInterval) / ((decimal)baseFrameCount));
-                    uint afterConvertTotalFrameUTime = Decimal.ToUInt32(afterConvertTotalFrameUTimeDecimal);
+                    decimal afterConvertFrameUTimeDecimal = ((decimal)baseFrameUTime) * (((decimal)headerTotalFrameCount) / ((decimal)baseFrameCount));
+                    uint afterConvertFrameUTime = Decimal.ToUInt32(afterConvertFrameUTimeDecimal);
 
                     // 1フレームあたりの時間(u秒)
                     fs.Seek(32, SeekOrigin.Begin);
-                    fs.Write(BitConverter.GetBytes(afterConvertTotalFrameUTime), 0, 4);
+                    fs.Write(BitConverter.GetBytes(afterConvertFrameUTime), 0, 4);
 
                     // 動画ストリームのタイムスケール
                     fs.Seek(128, SeekOrigin.Begin);
-                    fs.Write(BitConverter.GetBytes(afterConvertTotalFrameUTime), 0, 4);
+                    fs.Write(BitConverter.GetBytes(afterConvertFrameUTime), 0, 4);
 
                     // 動画ストリームのレート
                     fs.Seek(132, SeekOrigin.Begin);
                     // The stream rate is fixed at 1000000 so that rate / scale equals one frame
-                    // per afterConvertTotalFrameUTime microseconds. This keeps the stream header
+                    // per afterConvertFrameUTime microseconds. This keeps the stream header
                     // consistent with the per-frame time written at offset 32.
                     fs.Write(BitConverter.GetBytes(1000000), 0, 4);
 

@@ -46,11 +46,11 @@ namespace AxReg
         private static string RegisterAxFile()
         {
             // The filter is looked up beside the executable, not in the working directory.
-            string sCurrentPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location.ToString());
+            string sCurrentPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
             string sAxFileName = sCurrentPath + "\\" + CAPTURE_AX_FILE_NAME;
             // The quotes keep a path with spaces as one argument, and /s suppresses regsvr32's
             // dialogs.
-            string arguments = "/s " + "\"" + sAxFileName + "\"";
+            string arguments = "/s \"" + sAxFileName + "\"";
 
             Process process = new Process();
             process.StartInfo.FileName = "regsvr32.exe";

@@ -29,17 +29,17 @@ namespace Caprow
 
 		private void CaptureForm_Load(object sender, EventArgs e)
 		{
-			// The 40-pixel padding has to equal BORDER_WIDTH in WndProc for the visible ring to
+			// The padding has to equal BORDER_WIDTH in WndProc for the visible ring to
 			// match the caption hit zone.
-			Padding = new Padding(40);
+			Padding = new Padding(BORDER_WIDTH);
 
 			// The cursor in effect at load time is stored and restored when finder capture ends.
 			_cursorDefault = Cursor.Current;
-			_cursorFinder = EmbeddedResources.LoadCursor("Caprow.images.Finder.cur");
-			_finderNormal = EmbeddedResources.LoadBitmap("Caprow.images.scs01_1.png");
-			_finderClick = EmbeddedResources.LoadBitmap("Caprow.images.scs01_2.png");
-			_closeNormal = EmbeddedResources.LoadBitmap("Caprow.images.scs02_1.png");
-			_closeClick = EmbeddedResources.LoadBitmap("Caprow.images.scs02_2.png");
+			_cursorFinder = EmbeddedResources.LoadCursor(EmbeddedResources.FinderCursor);
+			_finderNormal = EmbeddedResources.LoadBitmap(EmbeddedResources.FinderNormal);
+			_finderClick = EmbeddedResources.LoadBitmap(EmbeddedResources.FinderClick);
+			_closeNormal = EmbeddedResources.LoadBitmap(EmbeddedResources.CloseNormal);
+			_closeClick = EmbeddedResources.LoadBitmap(EmbeddedResources.CloseClick);
 
 			pbClose.Image = _closeNormal;
 			pbDragClient.Image = _finderNormal;
@@ -101,7 +101,7 @@ namespace Caprow
 			// The size is rounded up to a multiple of 4 first, then clamped to at least 160 on
 			// each side; 160 is already a multiple of 4, so the clamp keeps that alignment.
 			Size = GetAppropriateCaptureSize(Size.Width, Size.Height);
-			Size = new Size((Size.Width < 160) ? 160 : Size.Width, (Size.Height < 160) ? 160 : Size.Height);
+			Size = new Size((Size.Width < MIN_WIDTH) ? MIN_WIDTH : Size.Width, (Size.Height < MIN_HEIGHT) ? MIN_HEIGHT : Size.Height);
 		}
 		private void CaptureForm_Move(object sender, EventArgs e)
 		{

@@ -429,7 +429,7 @@ namespace Caprow
                 try
                 {
                     System.Diagnostics.Process p = new System.Diagnostics.Process();
-                    p.StartInfo.FileName = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location.ToString()) + @"\AxReg.exe";
+                    p.StartInfo.FileName = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + @"\AxReg.exe";
                     p.StartInfo.UseShellExecute = true;
                     p.StartInfo.CreateNoWindow = true;
                     p.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
@@ -473,7 +473,7 @@ namespace Caprow
             }
 
             // 以下、前回の設定をロードして画面に表示
-            Properties.Settings.Default.FileSaveDirPath_iTunes = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location.ToString());
+            Properties.Settings.Default.FileSaveDirPath_iTunes = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location);
             this.LoadPreset();
 
             // プリセット情報
@@ -482,9 +482,6 @@ namespace Caprow
             {
                 this.cbPreset.SelectedItem = selectedPreset;
             }
-
-            // 変換後iTunes転送するファイルのパス
-            string fileSaveDirPath_iTunes = Properties.Settings.Default.FileSaveDirPath_iTunes;
 
             // 圧縮フィルタ名
             string videoCompressorFilterName = Properties.Settings.Default.VideoCompressorFilterName;
@@ -952,7 +949,7 @@ namespace Caprow
                     }
 
                     // サムネイル用ファイルのフルパス
-                    this._walkerThumbnailFilePath = string.Format(walkerVideoDirectoryPath + @"\convert_{0}." + "jpg", this._fileSuffix);
+                    this._walkerThumbnailFilePath = string.Format(walkerVideoDirectoryPath + @"\convert_{0}.jpg", this._fileSuffix);
 
                     // サムネイルのサイズ生成
                     decimal maxWidth = Convert.ToDecimal(WALKER_THUMBNAIL_WIDTH_MAX);
@@ -999,7 +996,7 @@ namespace Caprow
                     SaveFileDialog sfd = new SaveFileDialog();
                     sfd.FileName = string.Format(@"convert_{0}." + format, this._fileSuffix);
                     string selectedDir = Properties.Settings.Default.FileSaveDirPath_No_iTunes;
-                    sfd.InitialDirectory = !string.IsNullOrEmpty(selectedDir) ? selectedDir : string.Format(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+                    sfd.InitialDirectory = !string.IsNullOrEmpty(selectedDir) ? selectedDir : Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                     sfd.Filter = string.Format("{0}ファイル(*." + format + ")|*." + format, format);
                     sfd.Title = "保存先のファイルを選択またはファイル名を入力してください";
                     if (sfd.ShowDialog() == DialogResult.OK)
@@ -1392,7 +1389,7 @@ namespace Caprow
                     uint baseFrameUTime = BitConverter.ToUInt32(baseByte, 0);
 
                     // 1フレームあたりの時間を補正
-                    decimal afterConvertFrameUTimeDecimal = ((decimal)baseFrameUTime) * (((decimal)headerTotalFrameCount) / ((decimal)baseFrameCount));
+                    decimal afterConvertFrameUTimeDecimal = baseFrameUTime * ((decimal)headerTotalFrameCount / baseFrameCount);
                     uint afterConvertFrameUTime = Decimal.ToUInt32(afterConvertFrameUTimeDecimal);
 
                     // 1フレームあたりの時間(u秒)

@@ -1770,7 +1770,7 @@ namespace Caprow
         /// <returns>OSの種類</returns>
         private int GetOSVersion()
         {
-            // OS取得用Opetarting Systemクラスへ
+            // OS取得用OperatingSystemクラスへ
             OperatingSystem os = Environment.OSVersion;
 
             // 戻り値格納用の変数

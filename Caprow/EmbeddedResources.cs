@@ -13,20 +13,7 @@ namespace Caprow
 		/// </summary>
 		public static Image LoadImage(string resourceName)
 		{
-			try
-			{
-				using (var strm = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
-				using (var image = Image.FromStream(strm))
-				{
-					// A copy, because an image read from a stream needs that stream as long as it
-					// is used.
-					return new Bitmap(image);
-				}
-			}
-			catch(Exception ex)
-			{
-				return null;
-			}
+			return LoadBitmap(resourceName);
 		}
 
 		public static Bitmap LoadBitmap(string resourceName)
